@@ -1,0 +1,3 @@
+namespace Melteria.Pacs.EntityFrameworkCore;
+
+public interface IPacsDbContext;

@@ -1,0 +1,8 @@
+using System.Threading.Tasks;
+
+namespace Melteria.Pacs.Data;
+
+public interface IPacsDbSchemaMigrator
+{
+    Task MigrateAsync();
+}
