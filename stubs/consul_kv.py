@@ -7,6 +7,9 @@ store = {}
 
 
 class Handler(BaseHTTPRequestHandler):
+    def key(self):
+        return self.path.split("?")[0].removeprefix("/v1/kv/")
+
     def reply(self, status, body=b""):
         self.send_response(status)
         self.send_header("Content-Length", str(len(body)))
@@ -14,14 +17,14 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(body)
 
     def do_PUT(self):
-        store[self.path.split("?")[0]] = self.rfile.read(int(self.headers["Content-Length"]))
+        store[self.key()] = self.rfile.read(int(self.headers["Content-Length"]))
         self.reply(200, b"true")
 
     def do_GET(self):
-        key = self.path.split("?")[0]
+        key = self.key()
         if key not in store:
             return self.reply(404)
-        self.reply(200, json.dumps([{"Key": key[7:], "Value": base64.b64encode(store[key]).decode()}]).encode())
+        self.reply(200, json.dumps([{"Key": key, "Value": base64.b64encode(store[key]).decode()}]).encode())
 
 
 ThreadingHTTPServer(("127.0.0.1", int((sys.argv[1:] or [8500])[0])), Handler).serve_forever()
